@@ -20,7 +20,13 @@ namespace FXCommon
         {
             core = new FXCore.CoreAutClass();
             // The desk is created under the "trader" name and cast to the automation interface.
-            tradeDesk = new FXTradeDesk((FXCore.TradeDeskAut)core.CreateTradeDesk(TRADER));
+            FXCore.TradeDeskAut desk = (FXCore.TradeDeskAut)core.CreateTradeDesk(TRADER);
+            // It is logged in with section [Login] of profiles.ini before it is wrapped.
+            string userID = FXIni.GetString("Login", "UserID", "");
+            desk.Login(userID, FXIni.GetString("Login", "Password", ""),
+                FXIni.GetString("Login", "URL", ""), FXIni.GetString("Login", "Connection", ""));
+            tradeDesk = new FXTradeDesk(desk);
+            tradeDesk.LoginID = userID;
         }
     }
 }

@@ -118,6 +118,14 @@ namespace FXCommon
             // The desk must already be logged in before it is passed here, because no method in
             // this class logs in.
             _tradeDesk = tradeDesk;
+            SetTableDataSet();
+            formSelectedRow = new Hashtable();
+            // The DataSet follows the desk through the sink's row events.
+            eventSink = new TradeDeskEventsSinkClass();
+            eventSink.ITradeDeskEvents_Event_OnRowAdded += eventSink_ITradeDeskEvents_Event_OnRowAdded;
+            eventSink.ITradeDeskEvents_Event_OnRowChanged += eventSink_ITradeDeskEvents_Event_OnRowChanged;
+            eventSink.ITradeDeskEvents_Event_OnRowBeforeRemove += eventSink_ITradeDeskEvents_Event_OnRowBeforeRemove;
+            subscriptionID = Subscribe(eventSink);
         }
 
         /// <summary>

@@ -548,7 +548,7 @@ namespace FXCMTrader
 					rateRow["QuoteID"].ToString(),		//QuoteID
 					int.Parse( nudAtMarket.Value.ToString() ),		//AtMarket
 					stop, limit, trailing,							//Stop/Limit
-					ref requestID, ref orderID );
+					out requestID, out orderID );
 			}
 			else {
 				_tradeDesk.CreateEntryOrder(
@@ -558,7 +558,7 @@ namespace FXCMTrader
 					int.Parse( cmbAmount.Text ),					//Amount
 					double.Parse( nudRate.Value.ToString() ),		//Rate
 					stop, limit, trailing,							//Stop/Limit
-					ref requestID, ref orderID );
+					out requestID, out orderID );
 			}
 			// Inputs are saved only after the order call returns. An exception leaves the dialog
 			// open and the ini file unchanged.
