@@ -84,9 +84,13 @@ namespace FXCMTrader.Tests
                 thread = new Thread(new FXAuto(desk, "1001", onePosition, maxPosition, isTwiceReturn, SignalFolder, BackupFolder).Start);
             }
 
+            /// <summary>
+            /// Starts FXAuto and waits until it has cleared the folder and sleeps in its loop.
+            /// </summary>
             public void Start()
             {
                 thread.Start();
+                WaitFor(() => thread.ThreadState == ThreadState.WaitSleepJoin);
             }
 
             /// <summary>
