@@ -267,7 +267,7 @@ namespace FXCore
         /// </summary>
         public string GetOrderStatus(string sOrderID)
         {
-            if (trades.Find("OpenOrderID", sOrderID, 0) != null)
+            if (GetTradeByOrder(sOrderID) != null)
                 return "TRD";
             Row(orders, sOrderID);
             return "SUB";

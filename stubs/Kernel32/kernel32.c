@@ -96,6 +96,14 @@ static void add_name(struct job *job, const char *name)
     job->len += n;
 }
 
+/* Puts text in the caller's buffer, cut to its size. */
+static void put_value(struct job *job, const char *text)
+{
+    strncpy(job->out, text, job->size - 1);
+    job->out[job->size - 1] = 0;
+    job->len = strlen(job->out);
+}
+
 static void read_line(struct job *job, const char *line, const char *section, const char *key,
                       const char *value, int header)
 {
@@ -107,9 +115,7 @@ static void read_line(struct job *job, const char *line, const char *section, co
     } else if (!job->key) {
         if (key) add_name(job, key);
     } else if (!job->found && same(key, job->key)) {
-        strncpy(job->out, value, job->size - 1);
-        job->out[job->size - 1] = 0;
-        job->len = strlen(job->out);
+        put_value(job, value);
         job->found = 1;
     }
 }
@@ -147,9 +153,7 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
     if (!section || !key) {
         job.out[job.len] = 0;
     } else if (!job.found) {
-        strncpy(result, def ? def : "", size - 1);
-        result[size - 1] = 0;
-        job.len = strlen(result);
+        put_value(&job, def ? def : "");
     }
     free(text);
     free(path);
