@@ -18,6 +18,8 @@ namespace FXCMTrader.Tests
             using (AutoRun run = new AutoRun(desk, 1, 5, true))
             {
                 run.Start();
+                // An empty file is moved away and gives no trade.
+                run.Signal("");
                 run.Signal("EUR/USD,Buy,1,0,0,0,0,0");
                 WaitFor(() => trades.Rows.Count == 1);
                 DataRow buy = trades.Rows[0];

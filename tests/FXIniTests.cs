@@ -31,6 +31,7 @@ namespace FXCMTrader.Tests
             Assert.Equal(Color.Yellow, FXIni.GetColor("Test", "Color", Color.Red));
             Assert.Equal(7, FXIni.GetInt32("Test", "Missing", 7));
             Assert.Equal(Color.Red, FXIni.GetColor("Missing", "Color", Color.Red));
+            Assert.Equal(Color.FromArgb(128, 1, 2, 3), FXIni.GetColor("Missing", "Color", Color.FromArgb(128, 1, 2, 3)));
         }
 
         [Fact]
@@ -50,6 +51,9 @@ namespace FXCMTrader.Tests
             FXIni.DeleteSection("Login");
             Assert.Equal(new[] { "Other" }, FXIni.GetSectionNames());
             Assert.Equal("none", FXIni.GetString("Login", "UserID", "none"));
+            Assert.Empty(FXIni.GetKeyNames("Login"));
+            FXIni.DeleteSection("Other");
+            Assert.Empty(FXIni.GetSectionNames());
         }
 
         [Fact]

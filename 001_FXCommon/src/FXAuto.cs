@@ -90,6 +90,8 @@ namespace FXCommon
                         // Set when a trade in the same direction is already held, which stops a
                         // second open.
                         bool isReturn = false; // 連続で来たかお知らせ
+                        // The trade closed by an opposite signal below, if any.
+                        DataRow closedRow = null;
                         if( this._isTwiceReturn ) // ここをオンならば
                         {
                             // 連続したシグナルじゃないか判定
@@ -105,6 +107,7 @@ namespace FXCommon
                                     // 決済処理
                                     // 第二引数は指定データ。
                                     CloseTrade( signal, r, out successResult, out dealerIntervation2 );
+                                    closedRow = r;
                                 }
                                 else
                                 {
@@ -114,9 +117,11 @@ namespace FXCommon
                         }
 
                         // Counts the cached trades table for every account. That table is updated
-                        // only by the desk events, so a close sent just above may not be counted
-                        // yet.
-                        if(_maxPosition > _tradeDesk.TableDataSet.Tables[FXTradeDesk.TRADES].Rows.Count )
+                        // only by the desk events, so a trade closed just above is left out of the
+                        // count while it is still listed.
+                        int positionCount = _tradeDesk.TableDataSet.Tables[FXTradeDesk.TRADES].Rows.Count;
+                        if( closedRow != null && closedRow.RowState != DataRowState.Detached ) positionCount--;
+                        if(_maxPosition > positionCount )
                         // 今保有しているポジション数より最大値が上なら
                         // つまり最大ポジション数を超えるなら処理は行われない
                         {

@@ -66,6 +66,14 @@ namespace FXCommon
             //"Yellow"
             string cname = s.Substring(ix1+1, ix2-ix1-1); // 括弧を除く
 
+            // A color without a name is written as "Color [A=255, R=1, G=2, B=3]".
+            if (cname.StartsWith("A="))
+            {
+                string[] argb = cname.Split(',');
+                return Color.FromArgb(int.Parse(argb[0].Trim().Substring(2)), int.Parse(argb[1].Trim().Substring(2)),
+                    int.Parse(argb[2].Trim().Substring(2)), int.Parse(argb[3].Trim().Substring(2)));
+            }
+
             // FromName returns an empty color with the given name when the name is unknown, rather
             // than throwing.
             return Color.FromName(cname);
@@ -88,6 +96,8 @@ namespace FXCommon
              //指定セクション中のキー名を取得
              int len = NativeMethods.GetPrivateProfileStringByteArray(
                  sectionName, null, null, bytes, bytes.Length, FFileName);
+             // A missing section or one with no keys gives no names.
+             if (len == 0) return new string[0];
 
              // The API returns names separated by NUL and ends the list with an extra NUL.
              // Dropping one character removes the final NUL, so Split gives one entry per key.
@@ -114,6 +124,8 @@ namespace FXCommon
             //セクション名一覧を取得
             int len = NativeMethods.GetPrivateProfileStringByteArray(
                 null, null, null, bytes, bytes.Length, FFileName);
+            // A file with no sections gives no names.
+            if (len == 0) return new string[0];
 
             // Passing a null section asks the API for every section name in the file.
             string str = Encoding.Default.GetString(bytes, 0, len - 1);
@@ -185,10 +197,10 @@ namespace FXCommon
             CheckIniFile();
 
             // The default is converted to text so that it goes through the same Parse step as a
-            // stored value. Both use the current culture.
-            string defValue_s = defValue.ToString();
+            // stored value. Its round-trip form keeps its fractions of a second and its kind.
+            string defValue_s = defValue.ToString("o");
             string value_s = GetString(sectionName, keyName, defValue_s);
-            return DateTime.Parse( value_s );
+            return DateTime.Parse( value_s, null, System.Globalization.DateTimeStyles.RoundtripKind );
         }
 
         /// <summary>
@@ -204,8 +216,8 @@ namespace FXCommon
             // ファイルチェック
             CheckIniFile();
 
-            // Color.ToString gives the "Color [Name]" form that GetColorFromString parses. This
-            // round trip works for named colors only.
+            // Color.ToString gives the "Color [Name]" or "Color [A=.., R=.., G=.., B=..]" form
+            // that GetColorFromString parses.
             string defValue_s = defValue.ToString();
             string value_s = GetString(sectionName, keyName, defValue_s);
             return GetColorFromString(value_s);

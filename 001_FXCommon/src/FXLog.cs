@@ -62,9 +62,8 @@ namespace FXCommon
             if (_logFilePath == null)
             {
                 // This needs FXIni.Init to have run and the INI file to exist, or GetString
-                // throws. The default path is StartupPath joined directly to "Log", with no
-                // separator between them.
-                _logFilePath = FXIni.GetString("Log", "FilePath", Application.StartupPath + "Log");
+                // throws. The default path is the folder Log under StartupPath.
+                _logFilePath = FXIni.GetString("Log", "FilePath", Path.Combine(Application.StartupPath, "Log"));
             }
 
             // ディレクトリがなかったら作っちゃう！

@@ -71,9 +71,8 @@ namespace FXCommon
 
             // 合致したファイルのデータ取得
             StreamReader sr = new StreamReader(sourceFileName);
-            // Only the first line is used. An empty file makes ReadLine return null, and Split
-            // then throws.
-            string[] values = sr.ReadLine().Split(',');
+            // Only the first line is used. An empty file makes ReadLine return null.
+            string line = sr.ReadLine();
             // Closing before the move is needed, because an open reader would block File.Move.
             sr.Close();
 
@@ -83,6 +82,9 @@ namespace FXCommon
             // the next poll. Move throws if a file with the same name is already in the backup
             // folder.
             File.Move(sourceFileName, BackupFolderPath + "\\" + fileInfo.Name);
+            // An empty file is moved like the others but gives no signal.
+            if (line == null) return null;
+            string[] values = line.Split(',');
 
             // 読み込んだsignalファイルを変換し返す
             FXSignal fxSignal = new FXSignal();

@@ -175,8 +175,8 @@ namespace FXCommon
                 // is stored as its string form.
                 DataColumn dataColumn = dataTable.Columns.Add(column.Title);
                 columnIDs[index++] = column.ID;
-                // The key column is matched by ID, not Title. The event handlers later look rows
-                // up through that column's Caption, which is its Title.
+                // The key column is matched by ID, not Title. The event handlers later find the
+                // desk's row by that ID, kept in the column's ExtendedProperties.
                 if (column.ID == primarykeyID)
                     dataTable.PrimaryKey = new DataColumn[] { dataColumn };
             }
@@ -185,6 +185,7 @@ namespace FXCommon
             // would fail, so the build stops here instead.
             if (dataTable.PrimaryKey == null || dataTable.PrimaryKey.Length < 1)
                 throw new ArgumentException("not found", "primarykeyID");
+            dataTable.PrimaryKey[0].ExtendedProperties["ID"] = primarykeyID;
 
             //レコード情報を保持
             for (uint i = 0; i < table.RowCount; i++)
@@ -320,9 +321,8 @@ namespace FXCommon
             DataTable dataTable = TableDataSet.Tables[table.Type];
             // Only the first key column is used, because SetTable always sets a single-column key.
             DataColumn primaryKeyDataColumn = dataTable.PrimaryKey[0];
-            // The lookup uses Caption, which is the column Title, as the column name in the desk
-            // table.
-            RowAut autRow = (RowAut)table.FindRow(primaryKeyDataColumn.Caption, sRowID, 0);
+            // The desk table is searched by the key column's ID, which may differ from its Title.
+            RowAut autRow = (RowAut)table.FindRow((string)primaryKeyDataColumn.ExtendedProperties["ID"], sRowID, 0);
 
             //レコード情報を追加
             DataRow dataRow = dataTable.NewRow();
@@ -374,7 +374,7 @@ namespace FXCommon
             DataColumn primaryKeyDataColumn = dataTable.PrimaryKey[0];
             // The desk's current row is fetched once and its values are copied over the cached row
             // column by column.
-            RowAut autRow = (RowAut)table.FindRow(primaryKeyDataColumn.Caption, sRowID, 0);
+            RowAut autRow = (RowAut)table.FindRow((string)primaryKeyDataColumn.ExtendedProperties["ID"], sRowID, 0);
 
             //レコード情報を更新
             for (int i = 0; i < dataTable.Rows.Count; i++)
