@@ -79,6 +79,38 @@ namespace FXCMTrader.Tests
             Assert.Empty(desk.TableDataSet.Tables["trades"].Rows);
         }
 
+        [Fact]
+        public void MarketOrderFollowsTheSideChosenRefusesAPartAmountAndLetsGoOfTheQuotesWhenClosed()
+        {
+            FXTradeDesk desk = TestIni.Login();
+            DataRow offer = desk.GetOffersRowFromInstr("EUR/USD");
+            using (FMain main = new FMain(desk))
+            {
+                main.Show();
+                FSellBuyOrder order = new FSellBuyOrder(desk, true, true);
+                order.Show();
+                NumericUpDown rate = (NumericUpDown)order.Controls["nudRate"];
+                ((RadioButton)order.Controls["rdoSell"]).Checked = true;
+                Assert.Equal(1.08512m, rate.Value);
+                offer["Bid"] = "1.08500";
+                Assert.Equal(1.085m, rate.Value);
+
+                Button ok = (Button)order.Controls["btnOk"];
+                order.Controls["cmbAmount"].Text = "1.5";
+                Assert.Equal("Error None", HelperTests.Answer("OK", () => { ok.PerformClick(); return order.DialogResult; }));
+                Assert.Empty(desk.TableDataSet.Tables["trades"].Rows);
+                order.Controls["cmbAmount"].Text = "10";
+                ok.PerformClick();
+                order.Dispose();
+
+                offer["Bid"] = "1.08400";
+                Assert.Equal(1.085m, rate.Value);
+            }
+
+            DataRow trade = Assert.Single(desk.TableDataSet.Tables["trades"].Rows.Cast<DataRow>());
+            Assert.Equal(new object[] { "False", "1.085" }, new[] { trade["IsBuy"], trade["Open"] });
+        }
+
         private static DataGridView Grid(FMain main, string table)
         {
             return (DataGridView)main.MdiChildren.Single(child => child.Text == table).Controls["grdData"];

@@ -74,7 +74,7 @@ namespace FXCMTrader.Tests
         /// <summary>
         /// Shows a box, presses its button from a timer, and gives the box's title and result.
         /// </summary>
-        private static string Answer(string button, Func<DialogResult> show)
+        internal static string Answer(string button, Func<DialogResult> show)
         {
             string title = null;
             using (Timer timer = new Timer())

@@ -52,6 +52,9 @@ namespace FXCMTrader
 			{
 				if( components != null )
 					components.Dispose();
+				// The offers table outlives the dialog, so its quote handler is taken off here.
+				if( rateRow != null )
+					rateRow.Table.RowChanged -= new DataRowChangeEventHandler(this.RateChanged);
 			}
 			base.Dispose( disposing );
 		}
@@ -160,6 +163,7 @@ namespace FXCMTrader
             this.rdoBuy.TabIndex = 7;
             this.rdoBuy.TabStop = true;
             this.rdoBuy.Text = "Buy";
+            this.rdoBuy.CheckedChanged += new System.EventHandler(this.rdoBuy_CheckedChanged);
             // 
             // lblSellBuy
             // 
@@ -448,8 +452,8 @@ namespace FXCMTrader
 		}
 		private void SetRate()
 		{
-			// The side comes from the constructor argument, not from the radio buttons, so
-			// switching Buy or Sell later does not change the price shown.
+			// The side is the one the dialog opened with, or the one chosen since with the radio
+			// buttons.
 			if ( _isBuy == true ) nudRate.Value = decimal.Parse( rateRow["Ask"].ToString() );
 			else nudRate.Value = decimal.Parse( rateRow["Bid"].ToString() );
 		}
@@ -521,6 +525,11 @@ namespace FXCMTrader
 		private void btnOk_Click(object sender, System.EventArgs e)
 		{
 			object requestID = null, orderID = null;
+			int amount;
+			if ( !int.TryParse( cmbAmount.Text, out amount ) ) {
+				EasyMessageBox.MessageError( "The amount must be a whole number.", null );
+				return;
+			}
 			// Zero is passed when the matching box is unchecked.
 			double stop = 0, limit = 0;
 			int trailing = 0;
@@ -543,7 +552,7 @@ namespace FXCMTrader
 					(string)cmbAccount.SelectedValue,				//AccountID
 					rateRow["Instrument"].ToString(),	//Instrument
 					rdoBuy.Checked,									//IsBuy
-					int.Parse( cmbAmount.Text ),					//Amount
+					amount,											//Amount
 					double.Parse( nudRate.Value.ToString() ),		//Rate
 					rateRow["QuoteID"].ToString(),		//QuoteID
 					int.Parse( nudAtMarket.Value.ToString() ),		//AtMarket
@@ -555,7 +564,7 @@ namespace FXCMTrader
 					(string)cmbAccount.SelectedValue,				//AccountID
 					rateRow["Instrument"].ToString(),	//Instrument
 					rdoBuy.Checked,									//IsBuy
-					int.Parse( cmbAmount.Text ),					//Amount
+					amount,											//Amount
 					double.Parse( nudRate.Value.ToString() ),		//Rate
 					stop, limit, trailing,							//Stop/Limit
 					out requestID, out orderID );
@@ -569,6 +578,13 @@ namespace FXCMTrader
 		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
 			DialogResult = DialogResult.Cancel;
+		}
+
+		private void rdoBuy_CheckedChanged(object sender, System.EventArgs e)
+		{
+			// A market order is priced on the side chosen, and keeps to it on later quotes.
+			_isBuy = rdoBuy.Checked;
+			if ( _isMarket == true ) SetRate();
 		}
 
 		private void ckbStop_CheckedChanged(object sender, System.EventArgs e)
