@@ -77,9 +77,9 @@ namespace FXCommon
                     if (signal.Order == OrderType.Buy ||
                         signal.Order == OrderType.Sell)
                     {
-                        object successResult = new object();
-                        object dealerIntervation = new object();
-                        object dealerIntervation2 = new object();
+                        object orderID = new object();
+                        object dealerIntervention = new object();
+                        object dealerIntervention2 = new object();
                         // 買いか売りか
                         bool orderIsBuy = true;
                         if( signal.Order == OrderType.Sell )
@@ -106,7 +106,7 @@ namespace FXCommon
                                 {
                                     // 決済処理
                                     // 第二引数は指定データ。
-                                    CloseTrade( signal, r, out successResult, out dealerIntervation2 );
+                                    CloseTrade( signal, r, out orderID, out dealerIntervention2 );
                                     closedRow = r;
                                 }
                                 else
@@ -129,7 +129,7 @@ namespace FXCommon
                             {
                                 // Opens only when the pair has no trade held in the same
                                 // direction.
-                                OpenTrade( signal, orderIsBuy, out successResult, out dealerIntervation );
+                                OpenTrade( signal, orderIsBuy, out orderID, out dealerIntervention );
                                 // トレードを開く
                             }
                         }
@@ -141,11 +141,11 @@ namespace FXCommon
                         DataRow r = _tradeDesk.GetTradesRowFromAccountAndInstr( this._accountID, signal.CurrencyPair );
                         if( r != null )// 指定データの探索に成功したら
                         {
-                            object successResult = new object();
-                            object dealerIntervation = new object();
+                            object orderID = new object();
+                            object dealerIntervention = new object();
 
                             // 決済処理
-                            CloseTrade( signal, r, out successResult, out dealerIntervation );
+                            CloseTrade( signal, r, out orderID, out dealerIntervention );
                         }
                     }
                 }
@@ -158,12 +158,12 @@ namespace FXCommon
         /// <param name="signal">使うシグナルファイル</param>
         /// <param name="isBuy">売買</param>
         /// <param name="orderID">ディーラ表示なしの場合の注文 ID</param>
-        /// <param name="dealerIntervation">ディーラー表示</param>
-        private void OpenTrade(FXSignal signal, bool isBuy, out object orderID, out object dealerIntervation)
+        /// <param name="dealerIntervention">ディーラー表示</param>
+        private void OpenTrade(FXSignal signal, bool isBuy, out object orderID, out object dealerIntervention)
         {
             // Out values have to be set before the early return.
             orderID = null;
-            dealerIntervation = null;
+            dealerIntervention = null;
 
             DataRow offerRow = _tradeDesk.GetOffersRowFromInstr( signal.CurrencyPair ); // オファーテーブルのデータロウオブジェクト取得
             if( offerRow == null ) // 取得失敗時
@@ -189,7 +189,7 @@ namespace FXCommon
                 isBuy, _onePosition, openRate, // 銘柄情報と売買情報と枚数を渡す
                 offerRow["QuoteID"].ToString(), 
                 signal.AtMarket, signal.Stop, signal.Limit, signal.TrailMinMove, 
-                out orderID, out dealerIntervation );
+                out orderID, out dealerIntervention );
         }
 
         /// <summary>
