@@ -524,7 +524,7 @@ namespace FXCMTrader
 
 		private void btnOk_Click(object sender, System.EventArgs e)
 		{
-			object requestID = null, orderID = null;
+			object orderID = null, dealerIntervention = null;
 			int amount;
 			if ( !int.TryParse( cmbAmount.Text, out amount ) ) {
 				EasyMessageBox.MessageError( "The amount must be a whole number.", null );
@@ -535,17 +535,14 @@ namespace FXCMTrader
 			int trailing = 0;
 
 			if ( ckbStop.Checked ) {
-				decimal value = nudStop.Value;
-				stop = double.Parse( value.ToString() );
+				stop = double.Parse( nudStop.Value.ToString() );
 			}
 			if ( ckbLimit.Checked ) {
-				decimal value = nudLimit.Value;
-				limit = double.Parse( value.ToString() );
+				limit = double.Parse( nudLimit.Value.ToString() );
 			}
 			if ( ckbTrailing.Checked ) {
-				decimal value = nudTrailing.Value;
 				// nudTrailing has no decimal places, so its text parses as an integer.
-				trailing = int.Parse( value.ToString() );
+				trailing = int.Parse( nudTrailing.Value.ToString() );
 			}
 			if ( _isMarket == true ) {
 				_tradeDesk.OpenTrade(
@@ -557,7 +554,7 @@ namespace FXCMTrader
 					rateRow["QuoteID"].ToString(),		//QuoteID
 					int.Parse( nudAtMarket.Value.ToString() ),		//AtMarket
 					stop, limit, trailing,							//Stop/Limit
-					out requestID, out orderID );
+					out orderID, out dealerIntervention );
 			}
 			else {
 				_tradeDesk.CreateEntryOrder(
@@ -567,7 +564,7 @@ namespace FXCMTrader
 					amount,											//Amount
 					double.Parse( nudRate.Value.ToString() ),		//Rate
 					stop, limit, trailing,							//Stop/Limit
-					out requestID, out orderID );
+					out orderID, out dealerIntervention );
 			}
 			// Inputs are saved only after the order call returns. An exception leaves the dialog
 			// open and the ini file unchanged.
