@@ -426,8 +426,8 @@ namespace FXCMTrader
 			GetFormValues();
 
 			cmbAccount.SelectedValue =
-				_tradeDesk.GetFormSelectedRow( "accounts")["AccountID"].ToString();
-			rateRow = _tradeDesk.GetFormSelectedRow( "offers" );
+				_tradeDesk.GetFormSelectedRow( FXTradeDesk.ACCOUNTS )["AccountID"].ToString();
+			rateRow = _tradeDesk.GetFormSelectedRow( FXTradeDesk.OFFERS );
 			cmbInstr.SelectedValue = rateRow["OfferID"].ToString();
 
 			// Precision and increment are set before SetRate so the parsed price keeps all its
@@ -502,19 +502,19 @@ namespace FXCMTrader
 		}
 		private void SetCmbAccount()
 		{
-			DataTable resultTable = _tradeDesk.TableDataSet.Tables["accounts"];
+			DataTable resultTable = _tradeDesk.TableDataSet.Tables[FXTradeDesk.ACCOUNTS];
 			cmbAccount.DataSource = new FXComboItem( resultTable,
 				"AccountName", "AccountID" ).GetDataSouce();
-			cmbAccount.DisplayMember = "display";
-			cmbAccount.ValueMember = "value";
+			cmbAccount.DisplayMember = FXComboItem.DISPLAY;
+			cmbAccount.ValueMember = FXComboItem.VALUE;
 		}
 		private void SetCmbInstr()
 		{
-			DataTable resultTable = _tradeDesk.TableDataSet.Tables["offers"];
+			DataTable resultTable = _tradeDesk.TableDataSet.Tables[FXTradeDesk.OFFERS];
 			cmbInstr.DataSource = new FXComboItem( resultTable,
 				"Instrument", "OfferID" ).GetDataSouce();
-			cmbInstr.DisplayMember = "display";
-			cmbInstr.ValueMember = "value";
+			cmbInstr.DisplayMember = FXComboItem.DISPLAY;
+			cmbInstr.ValueMember = FXComboItem.VALUE;
 		}
 		private void RateChanged( object sender, DataRowChangeEventArgs e )
 		{
@@ -602,7 +602,7 @@ namespace FXCMTrader
 		private void cmbInstr_SelectionChangeCommitted(object sender, System.EventArgs e)
 		{
 			// Selecting an instrument reloads its row, and with it the precision and price.
-			rateRow = _tradeDesk.GetDataRow( "offers", cmbInstr.SelectedValue );
+			rateRow = _tradeDesk.GetDataRow( FXTradeDesk.OFFERS, cmbInstr.SelectedValue );
 			SetRatesProperty();
 			SetRate();
 		}

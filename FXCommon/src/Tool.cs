@@ -44,7 +44,7 @@ namespace FXCommon
         public static int GetSpread(FXTradeDesk tradeDesk, string offerID)
         {
             // Find needs "offers" keyed on the offer ID; an unknown ID yields a null row.
-            System.Data.DataRow dataRow = tradeDesk.TableDataSet.Tables["offers"].Rows.Find(new object[] { offerID });
+            System.Data.DataRow dataRow = tradeDesk.TableDataSet.Tables[FXTradeDesk.OFFERS].Rows.Find(new object[] { offerID });
             return GetSpread(dataRow["Ask"], dataRow["Bid"], dataRow["Digits"]);
         }
 
@@ -57,13 +57,13 @@ namespace FXCommon
 
         public static decimal GetPriceBaseSpread(FXTradeDesk tradeDesk, string offerID)
         {
-            System.Data.DataRow dataRow = tradeDesk.TableDataSet.Tables["offers"].Rows.Find(new object[] { offerID });
+            System.Data.DataRow dataRow = tradeDesk.TableDataSet.Tables[FXTradeDesk.OFFERS].Rows.Find(new object[] { offerID });
             return GetPriceBaseSpread(dataRow["Ask"], dataRow["Bid"]);
         }
 
         public static string GetInstrument(FXTradeDesk tradeDesk, string offerID)
         {
-            System.Data.DataRow dataRow = tradeDesk.TableDataSet.Tables["offers"].Rows.Find(new object[] { offerID });
+            System.Data.DataRow dataRow = tradeDesk.TableDataSet.Tables[FXTradeDesk.OFFERS].Rows.Find(new object[] { offerID });
             return dataRow["Instrument"].ToString();
         }
 
