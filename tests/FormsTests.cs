@@ -1,5 +1,6 @@
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using FXCommon;
 using Xunit;
@@ -109,6 +110,23 @@ namespace FXCMTrader.Tests
 
             DataRow trade = Assert.Single(desk.TableDataSet.Tables["trades"].Rows.Cast<DataRow>());
             Assert.Equal(new object[] { "False", "1.085" }, new[] { trade["IsBuy"], trade["Open"] });
+        }
+
+        [Fact]
+        public void MarketBuyInTheMenuShownWhileAChildIsMaximisedOpensAMarketBuyOrder()
+        {
+            FXTradeDesk desk = TestIni.Login();
+            using (FMain main = new FMain(desk))
+            {
+                main.Show();
+                main.MdiChildren[0].WindowState = FormWindowState.Maximized;
+                Menu shown = (Menu)typeof(Form).GetProperty("ActiveMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+                MenuItem buy = shown.MenuItems.Cast<MenuItem>().Single(item => item.Text == "Market Order").MenuItems[0];
+                Assert.Equal("Market Order None", HelperTests.Answer("Ok", () => { buy.PerformClick(); return DialogResult.None; }));
+            }
+
+            DataRow trade = Assert.Single(desk.TableDataSet.Tables["trades"].Rows.Cast<DataRow>());
+            Assert.Equal("True", trade["IsBuy"]);
         }
 
         private static DataGridView Grid(FMain main, string table)

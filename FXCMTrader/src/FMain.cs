@@ -112,7 +112,7 @@ namespace FXCMTrader
 		{
 			MenuItem item = (MenuItem)sender;
 			using( FSellBuyOrder form = new FSellBuyOrder( _tradeDesk,
-				item == mnuMarketBuy || item == mnuEntryBuy, item.Parent == mnuMarket ) ) {
+				item.Text == mnuMarketBuy.Text, ((MenuItem)item.Parent).Text == mnuMarket.Text ) ) {
 				form.ShowDialog( this );
 			}
 		}
